@@ -1,0 +1,6 @@
+namespace Dalrazo.Crm.Api.Configuracion;
+
+public class OpcionesNotificacionesAntiguas
+{
+    public TimeSpan Intervalo { get; set; }
+}
