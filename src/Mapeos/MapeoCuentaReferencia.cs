@@ -1,6 +1,7 @@
 using AutoMapper;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+using Cuenta = Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio.Cuenta;
 
 namespace Dalrazo.Crm.Api.Mapeos
 {

@@ -14,6 +14,7 @@ using Dalrazo.Crm.Api.Configuracion;
 using Dalrazo.Crm.Api.Mapeos;
 using Dalrazo.Crm.Api.Repositorios;
 using Dalrazo.Crm.Api.Servicios;
+using NotificacionEventoVencido = Dalrazo.Crm.Api.Servicios.NotificacionEventoVencido;
 
 namespace Dalrazo.Crm.Api.Extensiones;
 
@@ -121,7 +122,7 @@ public static class ExtensionesConfiguraciones
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Etapas.IEtapasDameFicha, CasosDeUso.Etapas.EtapasDameFicha>();
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Etapas.IEtapasCrea, CasosDeUso.Etapas.EtapasCrea>();
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Etapas.IEtapasActualiza, CasosDeUso.Etapas.EtapasActualiza>();
-        builder.Services.AddScoped<Abstracciones.CasosDeUso.Etapas.IEtapasBorra, CasosDeUso.Contactos.EtapasBorra>();
+        builder.Services.AddScoped<Abstracciones.CasosDeUso.Etapas.IEtapasBorra, CasosDeUso.Etapas.EtapasBorra>();
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Oportunidades.IOportunidadesDameLista, CasosDeUso.Oportunidades.OportunidadesDameLista>();
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Oportunidades.IOportunidadesDameFicha, CasosDeUso.Oportunidades.OportunidadesDameFicha>();
         builder.Services.AddScoped<Abstracciones.CasosDeUso.Oportunidades.IOportunidadesCrea, CasosDeUso.Oportunidades.OportunidadesCrea>();

@@ -5,7 +5,7 @@ namespace Dalrazo.Crm.Api.Mapeos;
 
 public class MapeoEtapas : Profile{
   public MapeoEtapas(){
-    _ = CreateMap<Etapa, Abstracciones.Modelos.Dtos.Etapa>(MemberList.None)
+    CreateMap<Etapa, Abstracciones.Modelos.Dtos.Etapa>(MemberList.None)
       .ForMember(dest => dest.Id, ori => ori.MapFrom(src => src.Id))
       .ForMember(dest => dest.Descripcion, ori => ori.MapFrom(src => src.Descripcion))
       .ForMember(dest => dest.Protegida, ori => ori.MapFrom(src => src.Protegida))

@@ -43,6 +43,7 @@ public class SeederBaseDeDatos: BackgroundService
             }
         };
 
-        await repositorioAjustes.InsertAsync(ajuste, cancellationToken);
+        if (await repositorioAjustes.FindAsync(ajuste.Id, cancellationToken) is null)
+            await repositorioAjustes.InsertAsync(ajuste, cancellationToken);
     }
 }

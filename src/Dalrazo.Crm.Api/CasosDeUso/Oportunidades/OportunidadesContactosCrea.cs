@@ -3,6 +3,7 @@ using Dalrazo.CasosDeUso.Excepciones;
 using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Oportunidades;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+using ActividadInterna = Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio.ActividadInterna;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
 

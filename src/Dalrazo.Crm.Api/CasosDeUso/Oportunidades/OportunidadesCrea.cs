@@ -1,6 +1,7 @@
 using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Oportunidades;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+using ActividadInterna = Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio.ActividadInterna;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 
 using AutoMapper;

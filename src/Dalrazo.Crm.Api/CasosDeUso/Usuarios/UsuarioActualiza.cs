@@ -7,7 +7,6 @@ using Dalrazo.Crm.Api.Abstracciones.Excepciones;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.OData.Atributos;
-using Dalrazo.OData.Constantes;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Usuarios
 {

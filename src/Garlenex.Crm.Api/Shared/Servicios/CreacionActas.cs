@@ -129,7 +129,7 @@ public class CreacionActas : BackgroundService
     
     private static async Task BorraNotificacion(IRepositorioNotificaciones p_repositorioNotificaciones, ActividadReunion p_actividad)
     {
-        var v_notificacionEventoVencido = await p_repositorioNotificaciones.Notificaciones.OfType<NotificacionEventoVencido>()
+        var v_notificacionEventoVencido = await p_repositorioNotificaciones.Notificaciones.OfType<Abstracciones.Modelos.Dominio.NotificacionEventoVencido>()
             .FirstOrDefaultAsync(n => n.AgendaId == p_actividad.AgendaId);
 
         if (v_notificacionEventoVencido is not null)

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Primitives;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Configuracion;
-using Dalrazo.Shared.Abstracciones.Operadores;
 
 namespace Dalrazo.Crm.Api.Servicios;
 
@@ -50,7 +49,7 @@ public class NotificacionAntigua : BackgroundService
             var v_serviceProvider = v_scope.ServiceProvider;
 
             var v_repositorioNotificaciones = v_serviceProvider.GetRequiredService<IRepositorioNotificaciones>();
-            var v_notificacionesAntiguas = v_repositorioNotificaciones.Notificaciones.OfType<NotificacionEventoVencido>()
+            var v_notificacionesAntiguas = v_repositorioNotificaciones.Notificaciones.OfType<Abstracciones.Modelos.Dominio.NotificacionEventoVencido>()
                     .Where(n => n.Fecha < DateTime.Now.AddDays(-p_opcionesNotificaciones.Dias))
                 .ToList();
 

@@ -4,7 +4,6 @@ using Dominio = Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.CasosDeUso.Excepciones;
-using Dalrazo.CasosDeUso.Abstracciones;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Ajustes
 {

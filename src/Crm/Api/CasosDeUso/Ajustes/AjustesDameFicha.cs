@@ -7,7 +7,6 @@ using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
 using Dalrazo.CasosDeUso.Excepciones;
-using Dalrazo.CasosDeUso.Abstracciones;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Ajustes
 {

@@ -6,6 +6,7 @@ using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Actividades;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+using ActividadInterna = Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio.ActividadInterna;
 using AutoMapper;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.CasosDeUso.Excepciones;
@@ -65,8 +66,8 @@ public class ActividadesActualiza : IActividadesActualiza
                     PerteneceAId = v_usuario.Id,
                     OportunidadId = reunionPeticion.OportunidadId,
                     ActividadId = reunion.Id,
-                    Cambio = Abstracciones.Modelos.Dominio.TipoCambio.REUNION_REVISADA,
-                    Tipo = Abstracciones.Modelos.Dominio.Entidad.TipoEntidad.ACTIVIDAD_INTERNA,
+                    Cambio = Abstracciones.Modelos.Dominio.TipoCambio.ReunionRevisada,
+                    Tipo = Abstracciones.Modelos.Dominio.Entidad.TipoEntidad.ActividadInterna,
                     Descripcion = $"Actividad revisada por el usuario {v_usuario.Nombre} {v_usuario.Apellido}.",
                 }, cancellationToken);
             }

@@ -1,0 +1,3 @@
+namespace Dalrazo.CasosDeUso.Excepciones;
+
+public class NoExisteException(string mensaje) : Exception(mensaje);

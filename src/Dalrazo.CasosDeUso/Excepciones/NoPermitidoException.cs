@@ -1,0 +1,3 @@
+namespace Dalrazo.CasosDeUso.Excepciones;
+
+public class NoPermitidoException(string mensaje) : Exception(mensaje);

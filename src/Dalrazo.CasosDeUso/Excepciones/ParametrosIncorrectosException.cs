@@ -1,0 +1,3 @@
+namespace Dalrazo.CasosDeUso.Excepciones;
+
+public class ParametrosIncorrectosException(string mensaje) : Exception(mensaje);

@@ -1,0 +1,8 @@
+using AutoMapper;
+
+namespace Dalrazo.Configuraciones.ConfiguracionesAutoMapper;
+
+public class OpcionesAutoMapper
+{
+    public Profile[] Perfiles { get; set; } = [];
+}

@@ -1,0 +1,6 @@
+namespace Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+
+public class AjusteValor
+{
+    public int MesesActividad { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+
+public class NotificacionActa : Notificacion
+{
+    public string? ActividadId { get; set; }
+    public string? CuentaId { get; set; }
+}

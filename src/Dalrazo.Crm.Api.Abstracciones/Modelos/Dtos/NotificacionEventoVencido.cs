@@ -1,0 +1,6 @@
+namespace Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
+
+public class NotificacionEventoVencido : Notificacion
+{
+    public string? AgendaId { get; set; }
+}
