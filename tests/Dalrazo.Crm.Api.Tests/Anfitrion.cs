@@ -13,7 +13,7 @@ namespace Dalrazo.Crm.Api.Tests;
 /// <summary>
 /// La API en un host de pruebas, con su propio fichero SQLite y una clave de firma para los tokens.
 /// </summary>
-public class Anfitrion(Dictionary<string, string?>? ajustes = null) : WebApplicationFactory<Program>
+public class Anfitrion : WebApplicationFactory<Program>
 {
     public const string Admin = "admin@crm.local";
     public const string AdminId = "0C1A4E5B-7D2F-4A8B-9E3C-1F6D8B2A4C70";
@@ -22,6 +22,9 @@ public class Anfitrion(Dictionary<string, string?>? ajustes = null) : WebApplica
     private static readonly byte[] Clave = Enumerable.Range(1, 32).Select(b => (byte)b).ToArray();
 
     public string Bd { get; } = Path.Combine(Path.GetTempPath(), $"crm-{Guid.NewGuid():N}.db");
+
+    /// <summary>Ajustes del host que una prueba da antes de su primera petición.</summary>
+    public Dictionary<string, string?> Ajustes { get; } = [];
 
     protected override void ConfigureWebHost(IWebHostBuilder builder)
     {
@@ -33,7 +36,7 @@ public class Anfitrion(Dictionary<string, string?>? ajustes = null) : WebApplica
             ["Authentication:Schemes:Bearer:SigningKeys:0:Issuer"] = Emisor,
             ["Authentication:Schemes:Bearer:SigningKeys:0:Value"] = Convert.ToBase64String(Clave),
         };
-        foreach (var ajuste in ajustes ?? [])
+        foreach (var ajuste in Ajustes)
         {
             configuracion[ajuste.Key] = ajuste.Value;
         }
