@@ -7,6 +7,7 @@ using AutoMapper.QueryableExtensions;
 using Microsoft.AspNetCore.OData.Extensions;
 using Microsoft.AspNetCore.OData.Query;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.OData.Edm;
 using Microsoft.OData.UriParser;
 
 namespace AutoMapper.AspNet.OData;
@@ -19,7 +20,7 @@ public static class QueryableExtensions
     /// </summary>
     public static IQueryable<TModel> GetQuery<TModel, TData>(this IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
-        var filtrada = Filtra(query, mapper, options);
+        var filtrada = Filtra(Proyecta(query, mapper, options), options);
         if (options.Count?.Value == true)
         {
             options.Request.ODataFeature().TotalCount = filtrada.LongCount();
@@ -33,31 +34,47 @@ public static class QueryableExtensions
     /// </summary>
     public static async Task<IQueryable<TModel>> GetQueryAsync<TModel, TData>(this IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
-        var filtrada = Filtra(query, mapper, options);
-        if (options.Count?.Value == true)
+        var proyectada = Proyecta(query, mapper, options);
+        if ((options.Filter is not null || options.OrderBy is not null) && EsJerarquia(options))
         {
-            options.Request.ODataFeature().TotalCount = await filtrada.LongCountAsync();
+            // La base de datos no filtra ni ordena sobre la proyección de una jerarquía: se hace en memoria.
+            proyectada = (await proyectada.ToListAsync()).AsQueryable();
         }
 
-        return (await Pagina(filtrada, options).ToListAsync()).AsQueryable();
+        var filtrada = Filtra(proyectada, options);
+        var enBaseDeDatos = filtrada is IAsyncEnumerable<TModel>;
+        if (options.Count?.Value == true)
+        {
+            options.Request.ODataFeature().TotalCount = enBaseDeDatos ? await filtrada.LongCountAsync() : filtrada.LongCount();
+        }
+
+        var pagina = Pagina(filtrada, options);
+        return enBaseDeDatos ? (await pagina.ToListAsync()).AsQueryable() : pagina;
     }
 
-    private static readonly ODataQuerySettings Ajustes = new() { HandleNullPropagation = HandleNullPropagationOption.False };
+    private static readonly ODataQuerySettings Ajustes = new();
 
-    private static IQueryable<TModel> Filtra<TModel, TData>(IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
+    private static IQueryable<TModel> Proyecta<TModel, TData>(IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
         var clausula = options.SelectExpand?.SelectExpandClause;
         // El serializador OData escribe las propiedades seleccionadas y las navegaciones expandidas.
         options.Request.ODataFeature().SelectExpandClause = clausula;
 
         var miembros = Miembros(typeof(TModel), clausula, "").Distinct().ToArray();
-        var proyectada = query.ProjectTo<TModel>(mapper.ConfigurationProvider, null, miembros);
+        return query.ProjectTo<TModel>(mapper.ConfigurationProvider, null, miembros);
+    }
+
+    private static bool EsJerarquia<TModel>(ODataQueryOptions<TModel> options) =>
+        options.Context.ElementType is IEdmStructuredType tipo && options.Context.Model.FindAllDerivedTypes(tipo).Any();
+
+    private static IQueryable<TModel> Filtra<TModel>(IQueryable<TModel> query, ODataQueryOptions<TModel> options)
+    {
         if (options.Filter is not null)
         {
-            proyectada = (IQueryable<TModel>)options.Filter.ApplyTo(proyectada, Ajustes);
+            query = (IQueryable<TModel>)options.Filter.ApplyTo(query, Ajustes);
         }
 
-        return options.OrderBy is null ? proyectada : options.OrderBy.ApplyTo(proyectada, Ajustes);
+        return options.OrderBy is null ? query : options.OrderBy.ApplyTo(query, Ajustes);
     }
 
     private static IQueryable<TModel> Pagina<TModel>(IQueryable<TModel> query, ODataQueryOptions<TModel> options)

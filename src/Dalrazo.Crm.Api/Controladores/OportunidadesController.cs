@@ -108,6 +108,7 @@ namespace Dalrazo.Crm.Api.Controladores
         }
 
         [HttpPost("oportunidades/{id}/contactos", Name = "PostContactoOportunidad")]
+        [Microsoft.AspNetCore.OData.Routing.Attributes.ODataIgnored]
         public async Task<ActionResult<Referencia>> PostContactoOportunidad(
             [FromServices] IOportunidadesContactosCrea casoDeUso,
             [FromRoute] string id,
