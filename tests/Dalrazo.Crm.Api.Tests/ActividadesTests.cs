@@ -67,7 +67,7 @@ public class ActividadesTests(Anfitrion anfitrion) : IClassFixture<Anfitrion>
 
         Assert.True(revisada.GetProperty("revisada").GetBoolean());
         var internas = (await _cliente.GetJson($"/actividades?$filter=oportunidadId eq '{oportunidad}'")).Valores()
-            .Where(a => a.Texto("@odata.type") == Dtos + "ActividadInterna" && a.Texto("cambio") == "ReunionRevisada");
+            .Where(a => a.Texto("@odata.type") == Dtos + "ActividadInterna" && a.Opcional("cambio") == "ReunionRevisada");
         Assert.Equal(id, Assert.Single(internas).Texto("actividadId"));
         Assert.Contains("Administrador", Assert.Single(internas).Texto("descripcion"));
     }

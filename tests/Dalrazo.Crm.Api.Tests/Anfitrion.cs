@@ -91,5 +91,8 @@ public static class Json
 
     public static string Texto(this JsonElement elemento, string nombre) => elemento.GetProperty(nombre).GetString()!;
 
+    public static string? Opcional(this JsonElement elemento, string nombre) =>
+        elemento.TryGetProperty(nombre, out var valor) ? valor.GetString() : null;
+
     public static JsonElement[] Valores(this JsonElement elemento) => elemento.GetProperty("value").EnumerateArray().ToArray();
 }
