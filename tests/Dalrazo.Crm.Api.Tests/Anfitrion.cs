@@ -5,6 +5,7 @@ using System.Text.Json;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 
@@ -21,7 +22,10 @@ public class Anfitrion : WebApplicationFactory<Program>
     private const string Audiencia = "crm-pruebas";
     private static readonly byte[] Clave = Enumerable.Range(1, 32).Select(b => (byte)b).ToArray();
 
-    public string Bd { get; } = Path.Combine(Path.GetTempPath(), $"crm-{Guid.NewGuid():N}.db");
+    public string Bd { get; init; } = Path.Combine(Path.GetTempPath(), $"crm-{Guid.NewGuid():N}.db");
+
+    /// <summary>Deja el fichero de la base de datos al parar el host, para arrancar otro sobre él.</summary>
+    public bool ConservaBd { get; init; }
 
     /// <summary>Ajustes del host que una prueba da antes de su primera petición.</summary>
     public Dictionary<string, string?> Ajustes { get; } = [];
@@ -64,10 +68,32 @@ public class Anfitrion : WebApplicationFactory<Program>
     {
         await base.DisposeAsync();
         Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        foreach (var fichero in new[] { Bd, Bd + "-wal", Bd + "-shm" })
+        foreach (var fichero in ConservaBd ? [] : new[] { Bd, Bd + "-wal", Bd + "-shm" })
         {
             File.Delete(fichero);
         }
+    }
+
+    /// <summary>
+    /// Espera a que se cumpla una condición, como mucho el tiempo dado (los servicios trabajan por pasadas).
+    /// </summary>
+    public static async Task Espera(Func<Task<bool>> condicion, int segundos = 20)
+    {
+        var limite = DateTime.UtcNow.AddSeconds(segundos);
+        while (!await condicion())
+        {
+            Assert.True(DateTime.UtcNow < limite, "El servicio no hizo su pasada a tiempo.");
+            await Task.Delay(200);
+        }
+    }
+
+    public async Task Inserta<TEntidad>(TEntidad entidad)
+        where TEntidad : class
+    {
+        using var scope = Services.CreateScope();
+        var contexto = scope.ServiceProvider.GetRequiredService<Dalrazo.Crm.Api.Contextos.ContextoCrm>();
+        contexto.Add(entidad);
+        await contexto.SaveChangesAsync();
     }
 }
 
