@@ -21,11 +21,6 @@ public class ContextoCrm : DbContext
 
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
-        if (optionsBuilder.IsConfigured)
-        {
-            return;
-        }
-
         OpcionesCongtextoBd.EnsambladosDeMigracion.TryGetValue(OpcionesCongtextoBd.Tipo, out var ensamblado);
         if (OpcionesCongtextoBd.Tipo == OpcionesContextoBd.TipoBd.Oracle)
         {
