@@ -88,17 +88,15 @@ public static class QueryableExtensions
     }
 
     /// <summary>
-    /// Rutas de los miembros a expandir: los valores (todos, sin $select), lo que nombra $select
+    /// Rutas de los miembros a expandir: todos los valores, lo que nombra $select
     /// y las navegaciones de $expand con sus propios miembros.
     /// </summary>
     private static IEnumerable<string> Miembros(Type tipo, SelectExpandClause? clausula, string prefijo)
     {
-        if (clausula is null || clausula.AllSelected)
+        // Todos los valores, se seleccionen o no: $filter y $orderby actúan sobre cualquiera de ellos.
+        foreach (var propiedad in tipo.GetProperties().Where(propiedad => EsValor(propiedad.PropertyType)))
         {
-            foreach (var propiedad in tipo.GetProperties().Where(propiedad => EsValor(propiedad.PropertyType)))
-            {
-                yield return prefijo + propiedad.Name;
-            }
+            yield return prefijo + propiedad.Name;
         }
 
         foreach (var item in clausula?.SelectedItems ?? [])

@@ -13,13 +13,14 @@ public class ConsultasODataTests(Anfitrion anfitrion) : IClassFixture<Anfitrion>
         var prefijo = Guid.NewGuid().ToString("N");
         foreach (var nombre in new[] { "A", "B", "C", "D" })
         {
-            await _cliente.PostJson("/contactos", new { nombre = $"{prefijo}{nombre}" });
+            await _cliente.PostJson("/contactos", new { nombre = $"{prefijo}{nombre}", apellido = nombre });
         }
 
-        var respuesta = await _cliente.GetJson($"/contactos?$filter=startswith(nombre,'{prefijo}')&$orderby=nombre desc&$skip=1&$top=2&$count=true");
+        var respuesta = await _cliente.GetJson($"/contactos?$filter=startswith(nombre,'{prefijo}')&$orderby=nombre desc&$skip=1&$top=2&$count=true&$select=apellido");
 
         Assert.Equal(4, respuesta.GetProperty("@odata.count").GetInt32());
-        Assert.Equal([$"{prefijo}C", $"{prefijo}B"], respuesta.Valores().Select(c => c.Texto("nombre")));
+        Assert.Equal(["C", "B"], respuesta.Valores().Select(c => c.Texto("apellido")));
+        Assert.All(respuesta.Valores(), c => Assert.Equal(["apellido"], c.EnumerateObject().Select(p => p.Name)));
     }
 
     [Fact]
