@@ -2,6 +2,7 @@
 // which no registry here serves. Written from its callers: GetQuery / GetQueryAsync project an
 // IQueryable with AutoMapper's ProjectTo and apply the OData query options through
 // Microsoft.AspNetCore.OData.
+using System.Linq.Expressions;
 using System.Reflection;
 using AutoMapper.QueryableExtensions;
 using Microsoft.AspNetCore.OData.Extensions;
@@ -20,7 +21,7 @@ public static class QueryableExtensions
     /// </summary>
     public static IQueryable<TModel> GetQuery<TModel, TData>(this IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
-        var filtrada = Filtra(Proyecta(query, mapper, options), options);
+        var filtrada = Filtra(Proyecta(query, mapper, options), options, Ajustes);
         if (options.Count?.Value == true)
         {
             options.Request.ODataFeature().TotalCount = filtrada.LongCount();
@@ -35,13 +36,16 @@ public static class QueryableExtensions
     public static async Task<IQueryable<TModel>> GetQueryAsync<TModel, TData>(this IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
         var proyectada = Proyecta(query, mapper, options);
+        var ajustes = Ajustes;
         if ((options.Filter is not null || options.OrderBy is not null) && EsJerarquia(options))
         {
-            // La base de datos no filtra ni ordena sobre la proyección de una jerarquía: se hace en memoria.
+            // La base de datos no filtra ni ordena sobre la proyección de una jerarquía: se hace en memoria,
+            // donde un miembro de otro tipo derivado es nulo.
             proyectada = (await proyectada.ToListAsync()).AsQueryable();
+            ajustes = new ODataQuerySettings { HandleNullPropagation = HandleNullPropagationOption.True };
         }
 
-        var filtrada = Filtra(proyectada, options);
+        var filtrada = Filtra(proyectada, options, ajustes);
         var enBaseDeDatos = filtrada is IAsyncEnumerable<TModel>;
         if (options.Count?.Value == true)
         {
@@ -60,21 +64,23 @@ public static class QueryableExtensions
         // El serializador OData escribe las propiedades seleccionadas y las navegaciones expandidas.
         options.Request.ODataFeature().SelectExpandClause = clausula;
 
-        var miembros = Miembros(typeof(TModel), clausula, "").Distinct().ToArray();
-        return query.ProjectTo<TModel>(mapper.ConfigurationProvider, null, miembros);
+        var raiz = Expression.Parameter(typeof(TModel));
+        var miembros = Miembros(raiz, clausula).Concat(Navegaciones(options).SelectMany(pasos => Ruta(raiz, pasos, null)))
+            .Select(miembro => Expression.Lambda<Func<TModel, object>>(Expression.Convert(miembro, typeof(object)), raiz)).ToArray();
+        return query.ProjectTo(mapper.ConfigurationProvider, null, miembros);
     }
 
     private static bool EsJerarquia<TModel>(ODataQueryOptions<TModel> options) =>
         options.Context.ElementType is IEdmStructuredType tipo && options.Context.Model.FindAllDerivedTypes(tipo).Any();
 
-    private static IQueryable<TModel> Filtra<TModel>(IQueryable<TModel> query, ODataQueryOptions<TModel> options)
+    private static IQueryable<TModel> Filtra<TModel>(IQueryable<TModel> query, ODataQueryOptions<TModel> options, ODataQuerySettings ajustes)
     {
         if (options.Filter is not null)
         {
-            query = (IQueryable<TModel>)options.Filter.ApplyTo(query, Ajustes);
+            query = (IQueryable<TModel>)options.Filter.ApplyTo(query, ajustes);
         }
 
-        return options.OrderBy is null ? query : options.OrderBy.ApplyTo(query, Ajustes);
+        return options.OrderBy is null ? query : options.OrderBy.ApplyTo(query, ajustes);
     }
 
     private static IQueryable<TModel> Pagina<TModel>(IQueryable<TModel> query, ODataQueryOptions<TModel> options)
@@ -88,46 +94,92 @@ public static class QueryableExtensions
     }
 
     /// <summary>
-    /// Rutas de los miembros a expandir: todos los valores, lo que nombra $select
+    /// Miembros a expandir desde origen: todos los valores, lo que nombra $select
     /// y las navegaciones de $expand con sus propios miembros.
     /// </summary>
-    private static IEnumerable<string> Miembros(Type tipo, SelectExpandClause? clausula, string prefijo)
+    private static IEnumerable<Expression> Miembros(Expression origen, SelectExpandClause? clausula)
     {
         // Todos los valores, se seleccionen o no: $filter y $orderby actúan sobre cualquiera de ellos.
-        foreach (var propiedad in tipo.GetProperties().Where(propiedad => EsValor(propiedad.PropertyType)))
+        var valores = EsValor(origen.Type) ? [] : origen.Type.GetProperties().Where(propiedad => EsValor(propiedad.PropertyType));
+        return valores.Select(propiedad => (Expression)Expression.Property(origen, propiedad)).Concat((clausula?.SelectedItems ?? []).SelectMany(item => item switch
         {
-            yield return prefijo + propiedad.Name;
-        }
-
-        foreach (var item in clausula?.SelectedItems ?? [])
-        {
-            (ODataPathSegment? segmento, SelectExpandClause? anidada) = item switch
-            {
-                PathSelectItem seleccion => (seleccion.SelectedPath.LastSegment, seleccion.SelectAndExpand),
-                ExpandedNavigationSelectItem expansion => (expansion.PathToNavigationProperty.LastSegment, expansion.SelectAndExpand),
-                _ => (null, null)
-            };
-            var miembro = segmento is null
-                ? null
-                : tipo.GetProperty(segmento.Identifier, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
-            if (miembro is null)
-            {
-                continue;
-            }
-
-            yield return prefijo + miembro.Name;
-            if (!EsValor(miembro.PropertyType))
-            {
-                foreach (var anidado in Miembros(TipoElemento(miembro.PropertyType), anidada, prefijo + miembro.Name + "."))
-                {
-                    yield return anidado;
-                }
-            }
-        }
+            PathSelectItem seleccion => Ruta(origen, seleccion.SelectedPath.Select(segmento => segmento.Identifier), seleccion.SelectAndExpand),
+            ExpandedNavigationSelectItem expansion => Ruta(origen, expansion.PathToNavigationProperty.Select(segmento => segmento.Identifier), expansion.SelectAndExpand),
+            _ => []
+        }));
     }
 
-    private static bool EsValor(Type tipo) => tipo.IsValueType || tipo == typeof(string);
+    /// <summary>
+    /// Los miembros que recorren los pasos desde origen (un tipo derivado o un miembro cada uno) y,
+    /// al final, lo que pide su cláusula; en una colección, sobre cada uno de sus elementos.
+    /// </summary>
+    private static IEnumerable<Expression> Ruta(Expression origen, IEnumerable<string> pasos, SelectExpandClause? clausula)
+    {
+        if (origen.Type != typeof(string) && origen.Type.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(origen.Type))
+        {
+            var elemento = Expression.Parameter(origen.Type.GenericTypeArguments[0]);
+            return Ruta(elemento, pasos, clausula).Select(cuerpo => (Expression)Expression.Call(
+                typeof(Enumerable), nameof(Enumerable.Select), [elemento.Type, cuerpo.Type], origen, Expression.Lambda(cuerpo, elemento)));
+        }
 
-    private static Type TipoElemento(Type tipo) =>
-        tipo.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(tipo) ? tipo.GenericTypeArguments[0] : tipo;
+        var paso = pasos.FirstOrDefault();
+        if (paso is null)
+        {
+            return Miembros(origen, clausula);
+        }
+
+        // AutoMapper solo resuelve rutas de texto en el tipo base: los miembros de un derivado se le nombran con una conversión.
+        if (origen.Type.Assembly.GetType(paso) is { } derivado)
+        {
+            return Ruta(Expression.Convert(origen, derivado), pasos.Skip(1), clausula);
+        }
+
+        var miembro = origen.Type.GetProperty(paso, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
+        if (miembro is null)
+        {
+            return [];
+        }
+
+        var acceso = Expression.Property(origen, miembro);
+        return Ruta(acceso, pasos.Skip(1), clausula).Prepend(acceso);
+    }
+
+    /// <summary>
+    /// Pasos desde la raíz de cada navegación que recorren $filter y $orderby.
+    /// </summary>
+    private static IEnumerable<IEnumerable<string>> Navegaciones<TModel>(ODataQueryOptions<TModel> options)
+    {
+        var raices = new List<QueryNode>();
+        if (options.Filter is not null)
+        {
+            raices.Add(options.Filter.FilterClause.Expression);
+        }
+
+        for (var orden = options.OrderBy?.OrderByClause; orden is not null; orden = orden.ThenBy)
+        {
+            raices.Add(orden.Expression);
+        }
+
+        return raices.SelectMany(Nodos).Where(nodo => nodo is SingleNavigationNode or CollectionNavigationNode).Select(Pasos);
+    }
+
+    private static IEnumerable<QueryNode> Nodos(object? valor) => valor switch
+    {
+        QueryNode nodo => nodo.GetType().GetProperties().Where(propiedad => propiedad.GetIndexParameters().Length == 0)
+            .SelectMany(propiedad => Nodos(propiedad.GetValue(nodo))).Prepend(nodo),
+        IEnumerable<QueryNode> nodos => nodos.SelectMany(Nodos),
+        _ => []
+    };
+
+    private static IEnumerable<string> Pasos(QueryNode? nodo) => nodo switch
+    {
+        SingleNavigationNode navegacion => [.. Pasos(navegacion.Source), navegacion.NavigationProperty.Name],
+        CollectionNavigationNode navegacion => [.. Pasos(navegacion.Source), navegacion.NavigationProperty.Name],
+        SingleResourceCastNode conversion => [.. Pasos(conversion.Source), conversion.StructuredTypeReference.FullName()],
+        CollectionResourceCastNode conversion => [.. Pasos(conversion.Source), conversion.ItemStructuredType.FullName()],
+        ResourceRangeVariableReferenceNode variable => Pasos(variable.RangeVariable.CollectionResourceNode),
+        _ => []
+    };
+
+    private static bool EsValor(Type tipo) => tipo.IsValueType || tipo == typeof(string);
 }

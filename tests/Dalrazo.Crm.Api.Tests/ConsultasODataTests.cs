@@ -42,6 +42,48 @@ public class ConsultasODataTests(Anfitrion anfitrion) : IClassFixture<Anfitrion>
     }
 
     [Fact]
+    public async Task Oportunidades_FiltranYOrdenanPorNavegacionesSinExpandirlas()
+    {
+        var prefijo = Guid.NewGuid().ToString("N");
+        var etapa = (await _cliente.PostJson("/etapas", new { descripcion = $"Cualificada{prefijo}" })).Texto("id");
+        var marta = (await _cliente.PostJson("/contactos", new { nombre = $"Marta{prefijo}" })).Texto("id");
+        await _cliente.PostJson("/oportunidades", new { titulo = $"{prefijo}Cualificada", etapaId = etapa });
+        var nueva = (await _cliente.PostJson("/oportunidades", new { titulo = $"{prefijo}Nueva" })).Texto("id");
+        await _cliente.PostJson($"/oportunidades/{nueva}/contactos", new { id = marta });
+
+        var porEtapa = await _cliente.GetJson($"/oportunidades?$filter=etapa/descripcion eq 'Cualificada{prefijo}'&$select=titulo");
+        var ordenadas = await _cliente.GetJson($"/oportunidades?$filter=startswith(titulo,'{prefijo}')&$orderby=etapa/descripcion desc&$select=titulo");
+        var conMarta = await _cliente.GetJson($"/oportunidades?$filter=contactos/any(c:c/nombre eq 'Marta{prefijo}')&$count=true");
+
+        Assert.Equal(["titulo"], Assert.Single(porEtapa.Valores()).EnumerateObject().Select(p => p.Name));
+        Assert.Equal([$"{prefijo}Nueva", $"{prefijo}Cualificada"], ordenadas.Valores().Select(o => o.Texto("titulo")));
+        Assert.Equal(1, conMarta.GetProperty("@odata.count").GetInt32());
+        Assert.False(Assert.Single(conMarta.Valores()).TryGetProperty("contactos", out _));
+    }
+
+    [Fact]
+    public async Task Reserva_ExpandeYFiltraSusAsistentes()
+    {
+        var prefijo = Guid.NewGuid().ToString("N");
+        var oportunidad = (await _cliente.PostJson("/oportunidades", new { titulo = "Asistentes" })).Texto("id");
+        var id = (await _cliente.PostJson($"/oportunidades/{oportunidad}/agenda", AgendasTests.Cuerpo("Visita"))).Texto("id");
+        foreach (var nombre in new[] { "Marta", "Pedro" })
+        {
+            var contacto = (await _cliente.PostJson("/contactos", new { nombre = nombre + prefijo })).Texto("id");
+            await _cliente.PostJson($"/agendas/{id}/asistentes", new { id = contacto });
+        }
+
+        var ficha = await _cliente.GetJson($"/agendas/{id}?$expand={Dtos}.AgendaReserva/asistentes($select=nombre)");
+        var anidada = await _cliente.GetJson($"/oportunidades/{oportunidad}?$expand=agenda($expand={Dtos}.AgendaReserva/asistentes)");
+        var filtrada = await _cliente.GetJson($"/agendas?$filter={Dtos}.AgendaReserva/asistentes/any(a:a/nombre eq 'Pedro{prefijo}')&$select=inicio");
+
+        Assert.Equal(["Marta", "Pedro"], ficha.GetProperty("asistentes").EnumerateArray().Select(c => c.Texto("nombre")[..5]).Order());
+        var asistentes = Assert.Single(anidada.GetProperty("agenda").EnumerateArray()).GetProperty("asistentes").EnumerateArray();
+        Assert.Equal(2, asistentes.Count(c => c.Opcional("id") is not null));
+        Assert.Single(filtrada.Valores());
+    }
+
+    [Fact]
     public async Task Actividades_LaListaFiltradaLlevaLosMiembrosDeCadaTipoDerivado()
     {
         var id = (await _cliente.PostJson("/oportunidades", new { titulo = "Jerarquía" })).Texto("id");
@@ -59,6 +101,7 @@ public class ConsultasODataTests(Anfitrion anfitrion) : IClassFixture<Anfitrion>
         Assert.Equal("Llamada", Assert.Single(actividades, a => a.Texto("@odata.type") == $"#{Dtos}.ActividadManual").Texto("asunto"));
         Assert.Equal("Hablamos", Assert.Single(actividades, a => a.Texto("@odata.type") == $"#{Dtos}.ActividadReunion").Texto("transcripcion"));
         Assert.Contains(actividades, a => a.Texto("@odata.type") == $"#{Dtos}.ActividadInterna" && a.Texto("cambio") == "Crear");
+        Assert.Single((await _cliente.GetJson($"/actividades?$filter=oportunidadId eq '{id}' and {Dtos}.ActividadManual/asunto eq 'Llamada'&$select=fecha")).Valores());
     }
 
     [Fact]
