@@ -42,7 +42,7 @@ public static class QueryableExtensions
             // La base de datos no filtra ni ordena sobre la proyección de una jerarquía: se hace en memoria,
             // donde un miembro de otro tipo derivado es nulo.
             proyectada = (await proyectada.ToListAsync()).AsQueryable();
-            ajustes = new ODataQuerySettings { HandleNullPropagation = HandleNullPropagationOption.True };
+            ajustes = AjustesEnMemoria;
         }
 
         var filtrada = Filtra(proyectada, options, ajustes);
@@ -57,6 +57,8 @@ public static class QueryableExtensions
     }
 
     private static readonly ODataQuerySettings Ajustes = new();
+
+    private static readonly ODataQuerySettings AjustesEnMemoria = new() { HandleNullPropagation = HandleNullPropagationOption.True };
 
     private static IQueryable<TModel> Proyecta<TModel, TData>(IQueryable<TData> query, IMapper mapper, ODataQueryOptions<TModel> options)
     {
@@ -115,7 +117,7 @@ public static class QueryableExtensions
     /// </summary>
     private static IEnumerable<Expression> Ruta(Expression origen, IEnumerable<string> pasos, SelectExpandClause? clausula)
     {
-        if (origen.Type != typeof(string) && origen.Type.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(origen.Type))
+        if (origen.Type.IsGenericType && typeof(System.Collections.IEnumerable).IsAssignableFrom(origen.Type))
         {
             var elemento = Expression.Parameter(origen.Type.GenericTypeArguments[0]);
             return Ruta(elemento, pasos, clausula).Select(cuerpo => (Expression)Expression.Call(
