@@ -44,7 +44,7 @@ public class AgendasTests(Anfitrion anfitrion) : IClassFixture<Anfitrion>
         var rechazada = await _cliente.PostAsJsonAsync("/agendas", Cuerpo("Fantasma", "no-existe"));
 
         Assert.Equal(DateOnly.FromDateTime(DateTime.Now).ToString("yyyy-MM-dd"), (await _cliente.GetJson($"/oportunidades/{oportunidad}")).Texto("ultimaActividad"));
-        Assert.False(rechazada.IsSuccessStatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, rechazada.StatusCode);
         Assert.DoesNotContain((await _cliente.GetJson("/agendas")).Valores(), a => a.Texto("asunto") == "Fantasma");
     }
 

@@ -47,6 +47,7 @@ public class EtapasTests : IAsyncLifetime
     public async Task Actualiza_CambiaLaDescripcionYRechazaUnaProtegida()
     {
         var propuesta = await Crea("Propuesta", Nueva);
+        var visita = await Crea("Visita", propuesta);
 
         var actualizada = await (await _cliente.PatchAsJsonAsync($"/etapas/{propuesta}", new { descripcion = "Oferta", anteriorId = Nueva })).LeeAsync();
         var protegida = await _cliente.PatchAsJsonAsync($"/etapas/{Nueva}", new { descripcion = "Otra" });
@@ -54,6 +55,11 @@ public class EtapasTests : IAsyncLifetime
         Assert.Equal("Oferta", actualizada.Texto("descripcion"));
         Assert.False(protegida.IsSuccessStatusCode);
         Assert.Equal("Nueva", (await _cliente.GetJson($"/etapas/{Nueva}")).Texto("descripcion"));
+
+        await (await _cliente.PatchAsJsonAsync($"/etapas/{visita}", new { descripcion = "Visita", anteriorId = Nueva })).LeeAsync();
+        Assert.Equal([Nueva, visita, propuesta, Baja], await Cadena());
+        await (await _cliente.PatchAsJsonAsync($"/etapas/{visita}", new { descripcion = "Visita", anteriorId = propuesta })).LeeAsync();
+        Assert.Equal([Nueva, propuesta, visita, Baja], await Cadena());
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Oportunidades;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
+using Dalrazo.CasosDeUso.Excepciones;
 using System.Security.Cryptography;
 using DTO = Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 
@@ -39,7 +40,7 @@ internal class OportunidadesActualiza : IOportunidadesActualiza
 
         // Si la oportunidad no existe, lanza un error
         if (oportunidadAct == null)
-            throw new Exception($"La oportunidad no existe.");
+            throw new NoExisteException($"La oportunidad no existe.");
 
         // Si la oportunidad está dada de baja, lanza un error
         if (oportunidadAct.EsBaja())

@@ -6,6 +6,7 @@ using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Oportunidades;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
+using Dalrazo.CasosDeUso.Excepciones;
 using Agenda = Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos.Agenda;
 using AgendaReservaDto = Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos.AgendaReserva;
 
@@ -47,22 +48,22 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
                 OportunidadId = id,
             };
 
-            Agenda resultado;
-            AgendaReserva v_agenda = agendaReserva;
-            v_agenda.PerteneceAId = (await _usuarioDePeticion.DameUsuario()).Id;
-            await _repositorio.InsertAsync(v_agenda, cancellationToken);
-            resultado = _mapper.Map<Agenda>(v_agenda);
-
             #region Actualizo ultima actihidad oportunidad
 
             Oportunidad o = await _repositorioOportunidades.FindAsync(id, cancellationToken);
             if (o == null)
             {
-                throw new Exception("La oportunidad no existe.");
+                throw new NoExisteException("La oportunidad no existe.");
             }
             o.UltimaActividad = DateOnly.FromDateTime(DateTime.Now);
             await _repositorioOportunidades.UpdateAsync(o, cancellationToken);
             #endregion
+
+            Agenda resultado;
+            AgendaReserva v_agenda = agendaReserva;
+            v_agenda.PerteneceAId = (await _usuarioDePeticion.DameUsuario()).Id;
+            await _repositorio.InsertAsync(v_agenda, cancellationToken);
+            resultado = _mapper.Map<Agenda>(v_agenda);
 
             #region Actividad de creación de agenda
             ActividadInterna nuevaActividad = new ActividadInterna

@@ -35,7 +35,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
                                                                         .FirstOrDefaultAsync(cancellationToken);
             if (oportunidadAct == null)
             {
-                throw new Exception("La oportunidad no existe.");
+                throw new NoExisteException("La oportunidad no existe.");
             }
             if (oportunidadAct.EsBaja())
             {

@@ -32,6 +32,22 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Etapas
 
 
             etapaAct.Descripcion = etapa.Descripcion;
+
+            //Sacar la etapa de su sitio: su posterior pasa a seguir a su anterior
+            var posterior = await _repositorioEtapas.Etapas.Where(e => e.AnteriorId == id).FirstOrDefaultAsync(cancellationToken);
+            if (posterior != null)
+            {
+                posterior.AnteriorId = etapaAct.AnteriorId;
+                await _repositorioEtapas.UpdateAsync(posterior, cancellationToken);
+            }
+
+            //Meterla tras la nueva anterior: la que la seguía pasa a seguir a esta
+            var siguiente = await _repositorioEtapas.Etapas.Where(e => e.AnteriorId == etapa.AnteriorId && e.Id != id).FirstOrDefaultAsync(cancellationToken);
+            if (siguiente != null)
+            {
+                siguiente.AnteriorId = id;
+                await _repositorioEtapas.UpdateAsync(siguiente, cancellationToken);
+            }
             etapaAct.AnteriorId=etapa.AnteriorId;
             await _repositorioEtapas.UpdateAsync(etapaAct, cancellationToken);
             

@@ -1,6 +1,7 @@
 using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Oportunidades;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
+using Dalrazo.CasosDeUso.Excepciones;
 
 using AutoMapper;
 using AutoMapper.AspNet.OData;
@@ -27,7 +28,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
         {
             var v_oportunidad = await _repositorio.Oportunidades.Where(oportunidad=>oportunidad.Id == id).GetQuery(_mapper,query).FirstOrDefaultAsync(cancellationToken);
             if (v_oportunidad == null) {
-                throw new Exception("No existe la oportunidad");
+                throw new NoExisteException("No existe la oportunidad");
             }
             return v_oportunidad;
         }

@@ -36,7 +36,11 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Usuarios
             usuarioBd.FechaAlta = usuario.FechaAlta;
             if (usuario.Baja)
             {
-                usuarioBd.FechaBaja = DateTime.Now;
+                usuarioBd.FechaBaja ??= DateTime.Now;
+            }
+            else
+            {
+                usuarioBd.FechaBaja = null;
             }
             var usuarioDominio = await _repositorio.UpdateAsync(usuarioBd,cancellationToken);
             return _mapper.Map<Usuario>(usuarioDominio);

@@ -29,7 +29,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Usuarios
         {
             var usuarioDePeticion = await _usuarioDePeticion.DameUsuario();
             return await _repositorioAutoriza.Autoriza
-                .Where(aut => aut.UsuarioAutId == usuarioDePeticion.Id)
+                .Where(aut => aut.UsuarioAutId == idUsuario)
                 .GetQueryAsync(_mapper, query);
         }
     }

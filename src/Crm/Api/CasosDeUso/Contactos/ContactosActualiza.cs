@@ -2,6 +2,7 @@ using AutoMapper;
 using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Contactos;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
+using Dalrazo.CasosDeUso.Excepciones;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Contactos
 {
@@ -28,7 +29,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Contactos
             CancellationToken cancellationToken = default)
         {
             var contactoOriginal = await _repositorio.FindAsync(id, cancellationToken)
-                ?? throw new Exception("El contacto no existe.");
+                ?? throw new NoExisteException("El contacto no existe.");
 
             contactoOriginal.Nombre = contacto.Nombre;
             contactoOriginal.Apellido = contacto.Apellido;

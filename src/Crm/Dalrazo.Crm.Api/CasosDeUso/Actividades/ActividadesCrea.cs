@@ -8,6 +8,7 @@ using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Repositorios;
 using Dalrazo.Crm.Api.Abstracciones.Servicios;
+using Dalrazo.CasosDeUso.Excepciones;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Actividades;
 
@@ -104,7 +105,7 @@ public class ActividadesCrea : IActividadesCrea
 
             if (v_oportunidad == null)
             {
-                throw new Exception("La oportunidad no existe.");
+                throw new NoExisteException("La oportunidad no existe.");
             }
 
             v_oportunidad.UltimaActividad = DateOnly.FromDateTime(DateTime.Now);

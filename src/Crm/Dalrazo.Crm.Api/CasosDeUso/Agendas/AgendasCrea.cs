@@ -8,6 +8,7 @@ using Dalrazo.Crm.Api.Abstracciones.Servicios;
 using Dalrazo.Crm.Api.Abstracciones.CasosDeUso.Agendas;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dtos;
 using Dalrazo.Crm.Api.Abstracciones.Modelos.Dominio;
+using Dalrazo.CasosDeUso.Excepciones;
 
 namespace Dalrazo.Crm.Api.CasosDeUso.Agendas;
 
@@ -83,22 +84,22 @@ public AgendasCrea(IRepositorioAgendas p_repositorio
             PerteneceAId = (await _usuarioDePeticion.DameUsuario()).Id,
         };
 
-        await _repositorio.InsertAsync(v_agenda, cancellationToken );
-
-        var resultado = _mapper.Map<Abstracciones.Modelos.Dtos.Agenda>(v_agenda);
-
         if(v_reservaAgenda.OportunidadId != null)
         {
             var v_oportunidad = await _repositorioOportunidades.FindAsync(v_reservaAgenda.OportunidadId, cancellationToken);
 
             if (v_oportunidad == null)
             {
-                throw new Exception("La oportunidad no existe.");
+                throw new NoExisteException("La oportunidad no existe.");
             }
 
             v_oportunidad.UltimaActividad = DateOnly.FromDateTime(DateTime.Now);
             await _repositorioOportunidades.UpdateAsync(v_oportunidad, cancellationToken);
         }
+
+        await _repositorio.InsertAsync(v_agenda, cancellationToken );
+
+        var resultado = _mapper.Map<Abstracciones.Modelos.Dtos.Agenda>(v_agenda);
 
         return resultado;
     }
