@@ -41,7 +41,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Etapas
                 await _repositorioEtapas.UpdateAsync(posterior, cancellationToken);
             }
 
-            //Meterla tras la nueva anterior: la que la seguía pasa a seguir a esta
+            //Meterla tras la nueva anterior: la que seguía a esa pasa a seguir a esta
             var siguiente = await _repositorioEtapas.Etapas.Where(e => e.AnteriorId == etapa.AnteriorId && e.Id != id).FirstOrDefaultAsync(cancellationToken);
             if (siguiente != null)
             {
