@@ -13,7 +13,7 @@ public class ContextoCrm : DbContext
 {
     private readonly OpcionesContextoBd _opcionesContextoBd;
 
-    protected OpcionesContextoBd OpcionesCongtextoBd { get => _opcionesContextoBd; }
+    protected OpcionesContextoBd OpcionesContextoBd { get => _opcionesContextoBd; }
     public ContextoCrm(DbContextOptions options, IOptions<OpcionesContextoBd> opcionesContextoBd) : base(options)
     {
         _opcionesContextoBd = opcionesContextoBd.Value;
@@ -21,14 +21,14 @@ public class ContextoCrm : DbContext
 
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
-        OpcionesCongtextoBd.EnsambladosDeMigracion.TryGetValue(OpcionesCongtextoBd.Tipo, out var ensamblado);
-        if (OpcionesCongtextoBd.Tipo == OpcionesContextoBd.TipoBd.Oracle)
+        OpcionesContextoBd.EnsambladosDeMigracion.TryGetValue(OpcionesContextoBd.Tipo, out var ensamblado);
+        if (OpcionesContextoBd.Tipo == OpcionesContextoBd.TipoBd.Oracle)
         {
-            optionsBuilder.UseOracle(OpcionesCongtextoBd.CadenaConexion, oracle => oracle.MigrationsAssembly(ensamblado));
+            optionsBuilder.UseOracle(OpcionesContextoBd.CadenaConexion, oracle => oracle.MigrationsAssembly(ensamblado));
         }
         else
         {
-            optionsBuilder.UseSqlite(OpcionesCongtextoBd.CadenaConexion, sqlite => sqlite.MigrationsAssembly(ensamblado));
+            optionsBuilder.UseSqlite(OpcionesContextoBd.CadenaConexion, sqlite => sqlite.MigrationsAssembly(ensamblado));
         }
     }
 

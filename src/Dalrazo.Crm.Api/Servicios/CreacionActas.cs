@@ -19,7 +19,7 @@ public class CreacionActas : BackgroundService
 
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
     {
-        var p_opcionesCreacionActas = serviceProvider.GetRequiredService<IOptions<OpcionesCreacionActas>>();
+        var v_opcionesCreacionActas = serviceProvider.GetRequiredService<IOptions<OpcionesCreacionActas>>();
 
         await Task.Delay(1);
 #pragma warning disable CA1416
@@ -29,7 +29,7 @@ public class CreacionActas : BackgroundService
 
             try
             {
-                await GenerarActa(p_opcionesCreacionActas.Value);
+                await GenerarActa(v_opcionesCreacionActas.Value);
             }
             catch (Exception v_e)
             {
@@ -39,7 +39,7 @@ public class CreacionActas : BackgroundService
             v_stopwatch.Stop();
             System.Diagnostics.Trace.WriteLine($"Actas calculadas en {v_stopwatch.ElapsedMilliseconds} ms");
 
-            await Task.Delay(p_opcionesCreacionActas.Value.Intervalo, stoppingToken);
+            await Task.Delay(v_opcionesCreacionActas.Value.Intervalo, stoppingToken);
         }
 #pragma warning restore CA1416
     }

@@ -17,8 +17,8 @@ public class NotificacionAntigua : BackgroundService
 
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
     {
-        var p_opcionesNotificaciones = serviceProvider.GetRequiredService<IOptions<OpcionesNotificaciones>>();
-        var p_opcionesNotificacionesAntiguas = serviceProvider.GetRequiredService<IOptions<OpcionesNotificacionesAntiguas>>();
+        var v_opcionesNotificaciones = serviceProvider.GetRequiredService<IOptions<OpcionesNotificaciones>>();
+        var v_opcionesNotificacionesAntiguas = serviceProvider.GetRequiredService<IOptions<OpcionesNotificacionesAntiguas>>();
         
         await Task.Delay(1);
         while (!stoppingToken.IsCancellationRequested)
@@ -27,7 +27,7 @@ public class NotificacionAntigua : BackgroundService
 
             try
             {
-                await EliminaNotificacionAntiguas(p_opcionesNotificaciones.Value, p_opcionesNotificacionesAntiguas.Value);
+                await EliminaNotificacionAntiguas(v_opcionesNotificaciones.Value, v_opcionesNotificacionesAntiguas.Value);
             }
             catch (Exception e)
             {
@@ -36,7 +36,7 @@ public class NotificacionAntigua : BackgroundService
 
             v_stopwatch.Stop();
             System.Diagnostics.Trace.WriteLine($"Noficicaciones calculadas en {v_stopwatch.ElapsedMilliseconds} ms");
-            await Task.Delay(p_opcionesNotificacionesAntiguas.Value.Intervalo, stoppingToken);
+            await Task.Delay(v_opcionesNotificacionesAntiguas.Value.Intervalo, stoppingToken);
         }
     }
     

@@ -18,7 +18,7 @@ public class NotificacionEventoVencido(IServiceProvider p_serviceProvider) : Bac
     
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
     {
-        var p_opcionesNotificaciones = serviceProvider.GetRequiredService<IOptions<OpcionesNotificaciones>>();
+        var v_opcionesNotificaciones = serviceProvider.GetRequiredService<IOptions<OpcionesNotificaciones>>();
         
         await Task.Delay(1);
         while (true)
@@ -32,7 +32,7 @@ public class NotificacionEventoVencido(IServiceProvider p_serviceProvider) : Bac
 
             try
             {
-                await GenerarNotificacionEventoVencido(p_opcionesNotificaciones.Value);
+                await GenerarNotificacionEventoVencido(v_opcionesNotificaciones.Value);
             }
             catch (Exception e)
             {
@@ -43,7 +43,7 @@ public class NotificacionEventoVencido(IServiceProvider p_serviceProvider) : Bac
 
             Trace.WriteLine($"Noficicaciones calculadas en {v_stopwatch.ElapsedMilliseconds} ms");
 
-            await Task.Delay(p_opcionesNotificaciones.Value.Intervalo, stoppingToken);
+            await Task.Delay(v_opcionesNotificaciones.Value.Intervalo, stoppingToken);
         }
     }
 

@@ -34,7 +34,7 @@ internal class ActividadesDameFicha : IActividadesDameFicha
         CancellationToken cancellationToken = default)
     {
         var entidad = await _repositorio.Actividades
-            .Where(notificacion => notificacion.Id == id)
+            .Where(actividad => actividad.Id == id)
             .GetQuery(_mapper, query)
             .FirstOrDefaultAsync();
 

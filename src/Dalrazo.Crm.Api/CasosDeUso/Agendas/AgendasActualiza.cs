@@ -36,7 +36,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Agendas
         /// <inheritdoc/>
         public async Task<Agenda> EjecutaAsync(string id, Agenda agenda, CancellationToken cancellationToken = default)
         {
-            Dominio.Agenda v_PersistedActividades;
+            Dominio.Agenda v_agendaActualizada;
             var v_agenda = await _repositorioAgenda.FindAsync(id, cancellationToken);
             if (v_agenda == null)
                 throw new NoExisteException($"La agenda '{id}' no existe. ");
@@ -49,12 +49,12 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Agendas
                     v_agenda.Asunto = reserva.Asunto;
                     v_agenda.Descripcion = reserva.Descripcion;
                     v_agenda.CuentaId= reserva.CuentaId;
-                    v_PersistedActividades = await _repositorioAgenda.UpdateAsync(v_agenda, cancellationToken);
+                    v_agendaActualizada = await _repositorioAgenda.UpdateAsync(v_agenda, cancellationToken);
                     break;
                 default:
                     throw new NoExisteException("Tipo de actividad no soportado");
             }
-            return _mapper.Map<Agenda>(v_PersistedActividades);
+            return _mapper.Map<Agenda>(v_agendaActualizada);
         }
         #endregion Métodos públicos
     }

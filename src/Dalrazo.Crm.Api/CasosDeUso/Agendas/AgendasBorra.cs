@@ -38,7 +38,7 @@ internal class AgendasBorra : IAgendasBorra
         {
         await _repositorio.DeleteAsync(id, cancellationToken);
         }
-        catch(KeyNotFoundException p_excepcion)
+        catch(KeyNotFoundException)
         {
             throw new NoExisteException($"La agenda '{id}' no existe.");
         }

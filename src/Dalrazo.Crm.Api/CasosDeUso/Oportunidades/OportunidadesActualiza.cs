@@ -78,7 +78,7 @@ internal class OportunidadesActualiza : IOportunidadesActualiza
 
         if (etapaIdAnterior != oportunidadPeticion.EtapaId)
         {
-            var etapaAnterior = new ActividadCambioEtapa()
+            var cambioEtapa = new ActividadCambioEtapa()
             {
                 Id = Guid.NewGuid().ToString(),
                 Fecha = DateTime.Now,
@@ -88,7 +88,7 @@ internal class OportunidadesActualiza : IOportunidadesActualiza
                 EtapaNuevaId = oportunidadPeticion.EtapaId,
                 Tipo = Entidad.TipoEntidad.ActividadCambioEtapa,
             };
-            await _repositorioActividades.InsertAsync(etapaAnterior, cancellationToken);
+            await _repositorioActividades.InsertAsync(cambioEtapa, cancellationToken);
         }
 
         return actDto;

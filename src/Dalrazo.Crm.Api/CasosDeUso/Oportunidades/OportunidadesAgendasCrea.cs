@@ -48,7 +48,7 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
                 OportunidadId = id,
             };
 
-            #region Actualizo ultima actihidad oportunidad
+            #region Actualizo ultima actividad oportunidad
 
             Oportunidad o = await _repositorioOportunidades.FindAsync(id, cancellationToken);
             if (o == null)

@@ -44,12 +44,12 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
             {
                 throw new NoExisteException("La relación entre la oportunidad y el contacto no existe.");
             }
-            Usuario p_usuarioPeticion = await _usuarioDePeticion.DameUsuario();
+            Usuario v_usuarioPeticion = await _usuarioDePeticion.DameUsuario();
             ActividadInterna nuevaActividad = new ActividadInterna
             {
                 Id = Guid.NewGuid().ToString(),
                 Fecha = DateTime.Now,
-                PerteneceAId = p_usuarioPeticion.Id,
+                PerteneceAId = v_usuarioPeticion.Id,
                 OportunidadId = id,
                 Cambio = TipoCambio.Eliminado,
                 Tipo = Entidad.TipoEntidad.ActividadInterna,
