@@ -83,9 +83,8 @@ public class ActividadesActualiza : IActividadesActualiza
             elemento = await _repositorio.UpdateAsync(reunion, cancellationToken);
 
         }
-        else if (elemento is Abstracciones.Modelos.Dominio.ActividadManual && actividad is Abstracciones.Modelos.Dtos.ActividadManual manualPeticion) 
+        else if (elemento is Abstracciones.Modelos.Dominio.ActividadManual manual && actividad is Abstracciones.Modelos.Dtos.ActividadManual manualPeticion) 
         {
-            var manual = elemento as Abstracciones.Modelos.Dominio.ActividadManual;
             manual.Fecha = manualPeticion.Fecha;
             manual.OportunidadId = manualPeticion.OportunidadId;
             manual.Asunto = manualPeticion.Asunto;

@@ -35,7 +35,7 @@ public class OportunidadesActividadesCrea : IOportunidadesActividadesCrea
         switch (actividad)
         {
             case DTO.ActividadReunion actividadReunion:
-                var entidadActividad = new ActividadReunion()
+                v_actividad = new ActividadReunion()
                 {
                     Id = Guid.NewGuid().ToString(),
                     Fecha = actividadReunion.Fecha,
@@ -48,13 +48,12 @@ public class OportunidadesActividadesCrea : IOportunidadesActividadesCrea
                     CuentaId = actividadReunion.CuentaId,
                 };
 
-                v_actividad = entidadActividad;
                 v_cambio = TipoCambio.AltaReunion;
                 v_agendaId = actividadReunion.AgendaId;
 
                 break;
             case DTO.ActividadManual actividadManual:
-                var entidadActividadManual = new ActividadManual()
+                v_actividad = new ActividadManual()
                 {
                     Id = Guid.NewGuid().ToString(),
                     Fecha = actividadManual.Fecha,
@@ -63,7 +62,6 @@ public class OportunidadesActividadesCrea : IOportunidadesActividadesCrea
                     Descripcion = actividadManual.Descripcion,
                     CuentaId = actividadManual.CuentaId,
                 };
-                v_actividad = entidadActividadManual;
                 v_cambio = TipoCambio.AltaManual;
                 break;
             default:

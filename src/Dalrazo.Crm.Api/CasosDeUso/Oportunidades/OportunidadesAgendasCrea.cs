@@ -59,20 +59,18 @@ namespace Dalrazo.Crm.Api.CasosDeUso.Oportunidades
             await _repositorioOportunidades.UpdateAsync(o, cancellationToken);
             #endregion
 
-            Agenda resultado;
-            AgendaReserva v_agenda = agendaReserva;
-            v_agenda.PerteneceAId = (await _usuarioDePeticion.DameUsuario()).Id;
-            await _repositorio.InsertAsync(v_agenda, cancellationToken);
-            resultado = _mapper.Map<Agenda>(v_agenda);
+            agendaReserva.PerteneceAId = (await _usuarioDePeticion.DameUsuario()).Id;
+            await _repositorio.InsertAsync(agendaReserva, cancellationToken);
+            Agenda resultado = _mapper.Map<Agenda>(agendaReserva);
 
             #region Actividad de creación de agenda
             ActividadInterna nuevaActividad = new ActividadInterna
             {
                 Id = Guid.NewGuid().ToString(),
                 Fecha = DateTime.Now,
-                PerteneceAId = v_agenda.PerteneceAId,
+                PerteneceAId = agendaReserva.PerteneceAId,
                 OportunidadId = id,
-                AgendaId = v_agenda.Id,
+                AgendaId = agendaReserva.Id,
                 Cambio = TipoCambio.Creado,
                 Tipo = Entidad.TipoEntidad.ActividadAgenda
             };
